@@ -37,8 +37,9 @@ namespace UnityEngine
             now += Time.deltaTime;
             List<MonoBehaviour> behaviours = objects.Where(o => o.activeInHierarchy)
                 .SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
-            foreach (MonoBehaviour behaviour in behaviours.Where(started.Add).ToList())
-                Call(behaviour, "Start");
+            foreach (MonoBehaviour behaviour in behaviours)
+                if (started.Add(behaviour))
+                    Call(behaviour, "Start");
             foreach (MonoBehaviour behaviour in behaviours.Where(b => b.gameObject.activeInHierarchy))
                 Call(behaviour, "Update");
             foreach (var routine in routines.Where(r => now >= r.resume).ToList())
