@@ -76,8 +76,9 @@ public static class Host
     {
         GameObject logo = Add<Image>("Logo", null).gameObject;
         logo.AddComponent<Animator>();
-        logo.AddComponent<LORDEVIKLogoManager>().load = Add<Image>("Loading", null).gameObject;
-        logo.GetComponent<LORDEVIKLogoManager>().load.SetActive(false);
+        GameObject load = Make("Loading", null, false);
+        load.AddComponent<Image>();
+        logo.AddComponent<LORDEVIKLogoManager>().load = load;
         logo.AddComponent<LogoClip>();
     }
 
