@@ -61,7 +61,7 @@ public class GameTests : IDisposable
     public void LogoSkipsOnTouchAndLoadsTheGameOnce()
     {
         Animator logo = GameObject.Find("Logo").GetComponent<Animator>();
-        Host.Run("swipe 0 0 0 0");
+        Assert.Contains("Loading: ", Host.Run("swipe 0 0 0 0"));
         Assert.True(logo.GetBool("skip"));
         for (int frame = 0; Engine.scene == "Logo"; frame++)
         {
@@ -136,7 +136,7 @@ public class GameTests : IDisposable
         Assert.Equal(0, Game.points);
         Assert.DoesNotContain("sound: swipe", console.ToString());
 
-        Color other = Game.colorList.color.First(c => c != Game.characterColor);
+        Color other = default;   // in no palette, so a side left unpainted shows
         for (int side = 0; side < 4; side++)
         {
             Color[] paint = { other, other, other, other };
@@ -145,6 +145,8 @@ public class GameTests : IDisposable
             Swipe(side);
             Assert.Equal(side + 1, Game.points);
         }
+        Assert.Contains(Game.characterColor, Sides);
+        Assert.DoesNotContain(other, Sides);
         Assert.Equal(4, Game.times.Count);
         Assert.Same(Game.swipeEffect, Game.GetComponent<AudioSource>().clip);
         Assert.Contains("Correct!", console.ToString());
