@@ -29,7 +29,7 @@ public class DataManager : MonoBehaviour
         {
 
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream saveFile = File.Open(Path, FileMode.Open);
+            using FileStream saveFile = File.Open(Path, FileMode.Open);
 
             DataToSave data = (DataToSave)formatter.Deserialize(saveFile);
             saveFile.Close();

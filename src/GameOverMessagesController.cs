@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using TMPro;
 using UnityEngine;
 
@@ -19,7 +20,7 @@ public class GameOverMessagesController : MonoBehaviour
             {
                 medium += GameManager.Instance.times[i];
             }
-            medium /= GameManager.Instance.times.Count;
+            medium /= Math.Max(GameManager.Instance.times.Count, 1);
 
             string medmil = "";
             string stringmediumP = "";
@@ -36,7 +37,7 @@ public class GameOverMessagesController : MonoBehaviour
             {
                 for (int i = 0; i < 2; i++)
                 {
-                    if (i >= stringmediumP.Split('.')[1].Length)
+                    if (stringmediumP.Split('.').Length < 2 || i >= stringmediumP.Split('.')[1].Length)
                     {
                         medmil += "0";
                         continue;
@@ -100,7 +101,7 @@ public class GameOverMessagesController : MonoBehaviour
             }
             try
             {
-                GameManager.Instance.medium = float.Parse(stringmediumP.Split('.')[0] + "." + medmil);
+                GameManager.Instance.medium = float.Parse(stringmediumP.Split('.')[0] + "." + medmil, CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {

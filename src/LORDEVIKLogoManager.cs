@@ -18,7 +18,7 @@ public class LORDEVIKLogoManager : MonoBehaviour
             GetComponent<Animator>().SetBool("skip", true);
         }
 
-        if (startLoad)
+        if (startLoad && !load.activeSelf)
         {
             load.SetActive(true);
             StartCoroutine(ChangeScene());

@@ -20,7 +20,7 @@ public class SetRandomColor : MonoBehaviour
                 {
                     int color = UnityEngine.Random.Range(0, GameManager.Instance.colorList.color.Length);
                     LevelManager m = GetComponent<LevelManager>();
-                    if (m.up != GameManager.Instance.colorList.color[color] || m.left != GameManager.Instance.colorList.color[color] || m.down != GameManager.Instance.colorList.color[color] || m.right != GameManager.Instance.colorList.color[color])
+                    if (m.up != GameManager.Instance.colorList.color[color] && m.left != GameManager.Instance.colorList.color[color] && m.down != GameManager.Instance.colorList.color[color] && m.right != GameManager.Instance.colorList.color[color])
                     {
                         switch (i)
                         {

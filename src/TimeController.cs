@@ -73,7 +73,7 @@ public class TimeController : MonoBehaviour
 
         if (t.second >= 60)
         {
-            t.second = 0;
+            t.second -= 60;
             t.minute += 1;
         }
 

@@ -1,5 +1,6 @@
 // One short test a job of the game, driven through the example's own scenes, frame step and commands.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -126,6 +127,14 @@ public class GameTests : IDisposable
         Assert.All(Sides, c => Assert.Contains(c, Game.colorList.color));
         for (int i = 0; i < 4; i++)
             Assert.Equal(Sides[i], Game.actualLevel.transform.GetChild(i).GetComponent<SpriteRenderer>().color);
+
+        for (int level = 0; level < 20; level++)   // the other sides take colours no side shows yet
+        {
+            Game.actualLevel.GetComponent<SetRandomColor>().start = false;
+            Engine.Step();
+            Color[] others = Sides.Where(c => c != Game.characterColor).ToArray();
+            Assert.Equal(others.Length, others.Distinct().Count());
+        }
     }
 
     [Fact]
@@ -171,6 +180,21 @@ public class GameTests : IDisposable
         Assert.Equal(stopped, double.Parse(time.Groups[1] + "." + time.Groups[2]), .001);
         Match medium = Regex.Match(screen, "Medium: \"Mediun: (\\d+\\.\\d\\d) swips/s\"");
         Assert.Equal(Game.times.Average(), double.Parse(medium.Groups[1].Value), .01);
+
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");   // a phone that writes decimal commas
+        try
+        {
+            Play();
+            EndGame();
+            Assert.Matches("Medium: \"Mediun: \\d+\\.\\d\\d swips/s\"", Host.Run("wait 0"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        }
+        Play();
+        Swipe(Array.FindIndex(Sides, c => c != Game.characterColor));   // lost on the first swipe
+        Assert.Contains("Medium: \"Mediun: 0.00 swips/s\"", Host.Run("wait 0"));
     }
 
     [Fact]
