@@ -49,12 +49,10 @@ public class GameTests : IDisposable
 
     static string Swipe(int side) => Host.Run("swipe " + Moves[side]);
 
-    // At least one correct swipe, then one toward another colour.
+    // One correct swipe, then one toward another colour.
     static void EndGame()
     {
-        do
-            Swipe(Array.IndexOf(Sides, Game.characterColor));
-        while (Sides.All(c => c == Game.characterColor));
+        Swipe(Array.IndexOf(Sides, Game.characterColor));
         Swipe(Array.FindIndex(Sides, c => c != Game.characterColor));
     }
 
