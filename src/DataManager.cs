@@ -4,11 +4,11 @@ using UnityEngine;
 
 public class DataManager : MonoBehaviour
 {
-    public static DataManager instacie { get; private set; }
+    public static DataManager instance { get; private set; }
 
     private void Start()
     {
-        instacie = this;
+        instance = this;
     }
 
     public void SaveData()

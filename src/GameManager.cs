@@ -257,7 +257,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public static T SetInstacie<T>(T actual, T cl)
+    public static T SetInstance<T>(T actual, T cl)
     {
         if (actual == null)
         {
@@ -308,7 +308,7 @@ public class GameManager : MonoBehaviour
         finalPuntuation = (int)(points / time * 100);
         money += finalPuntuation;
         if (finalPuntuation > record) record = finalPuntuation;
-        DataManager.instacie.SaveData();
+        DataManager.instance.SaveData();
         GameOverMessage.GetComponent<Animator>().SetBool("Exit", true);
 
         int randomColor = UnityEngine.Random.Range(0, colorList.color.Length);

@@ -33,7 +33,7 @@ public class StoreManager : MonoBehaviour
             GameManager.Instance.colorList = pallete;
             GameManager.Instance.buyed[id] = true;
             GameManager.Instance.money -= pallete.price;
-            DataManager.instacie.SaveData();
+            DataManager.instance.SaveData();
         }
         else
         {

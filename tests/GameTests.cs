@@ -81,7 +81,7 @@ public class GameTests : IDisposable
         Assert.Contains(Game.characterColor, Game.colorList.color);
         Assert.Equal(5, Game.came.orthographicSize);
         (Game.record, Game.money, Game.buyed) = (7, 42, new[] { false, true, false });
-        DataManager.instacie.SaveData();
+        DataManager.instance.SaveData();
 
         Environment.SetEnvironmentVariable("DEVICE_MODEL", "Samsung Galaxy Z Fold5");
         try
@@ -217,7 +217,7 @@ public class GameTests : IDisposable
         Assert.True(earned > 0);
         Host.Run("tap Continue");
         Assert.Equal((earned, earned), (Game.money, Game.record));
-        DataToSave saved = DataManager.instacie.LoadData();
+        DataToSave saved = DataManager.instance.LoadData();
         Assert.Equal((earned, earned), (saved.money, saved.puntuation));
         Assert.False(Game.game.activeSelf);
         Assert.Empty(Game.times);
@@ -239,7 +239,7 @@ public class GameTests : IDisposable
 
         screen = Host.Run("tap Palette2");
         Assert.Equal((100, 50), (Game.colorList.price, Game.money));
-        Assert.Equal(new[] { false, true, false }, DataManager.instacie.LoadData().buyed);
+        Assert.Equal(new[] { false, true, false }, DataManager.instance.LoadData().buyed);
         Assert.Contains("Palette2: [button]", screen);
         Assert.Contains($"Main Camera: background {Engine.Hex(Game.colorList.background)}", screen);
         Assert.Equal(Game.colorList.color[0], GameObject.Find("Palette2 colour1").GetComponent<Image>().color);
