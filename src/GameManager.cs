@@ -290,7 +290,7 @@ public class GameManager : MonoBehaviour
         playing = false;
         gameOver = true;
 
-        StartCoroutine(e());
+        StartCoroutine(ExplodeAndShowMessage());
     }
 
     IEnumerator changeColor()
@@ -344,7 +344,7 @@ public class GameManager : MonoBehaviour
         loadObject.GetComponent<Animator>().SetBool("close", false);
     }
 
-    IEnumerator e()
+    IEnumerator ExplodeAndShowMessage()
     {
         yield return new WaitForSeconds(.1f);
         AudioManager.instance.Reproduce(explosionEffect);
