@@ -1,4 +1,4 @@
-// One short test a job of the game, driven through the example's own scenes, frame step and commands.
+// Tests of the game, driven through the example's own scenes, frame step and commands.
 using System;
 using System.Globalization;
 using System.IO;
